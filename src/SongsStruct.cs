@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class SongsStruct {
+	
+	public string answer;
+	public string secondAnswer;
+	public string type;
+
+	// Use this for initialization
+	void Start () {
+		answer = string.Empty;
+		secondAnswer = string.Empty;
+		type = string.Empty;
+	
+	}
+
+
+
+}
