@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 using Unibill;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// The engine host's part: loads the first scene, plays the frames, reads the typed commands (one a
@@ -44,7 +45,7 @@ public static class Host {
 				}
 				break;
 			case "key":
-				KeyboardButtonScript key = UnityEngine.Object.FindObjectsOfType<KeyboardButtonScript> ().ElementAtOrDefault (int.Parse (argument));
+				KeyboardButtonScript key = Object.FindObjectsOfType<KeyboardButtonScript> ().ElementAtOrDefault (int.Parse (argument));
 				if (key == null || !OnScreen (key.transform)) {
 					Console.WriteLine ("key " + argument + " cannot be touched");
 				} else {
@@ -83,27 +84,28 @@ public static class Host {
 	public static string Screen () {
 		StringBuilder screen = new StringBuilder ("scene: " + Engine.scene);
 		screen.Append ("\nlabels:");
-		foreach (tk2dTextMesh label in UnityEngine.Object.FindObjectsOfType<tk2dTextMesh> ()) {
+		foreach (tk2dTextMesh label in Object.FindObjectsOfType<tk2dTextMesh> ()) {
 			if (!string.IsNullOrEmpty (label.text) && OnScreen (label.transform) && label.gameObject.name != "letter") {
 				screen.Append (" " + label.gameObject.name + " " + label.text + " |");
 			}
 		}
-		tk2dSprite progress = UnityEngine.Object.FindObjectsOfType<tk2dSprite> ().FirstOrDefault (s => s.gameObject.name == "progress");
+		tk2dSprite progress = Object.FindObjectsOfType<tk2dSprite> ().FirstOrDefault (s => s.gameObject.name == "progress");
 		if (progress != null) {
 			screen.Append (" progress " + Math.Round (progress.transform.localScale.y * 100) + "%");
 		}
 		screen.Append ("\nbuttons: " + string.Join (" ", Buttons ().Select (b => b.gameObject.name)));
-		TilesScript[] tiles = UnityEngine.Object.FindObjectsOfType<TilesScript> ();
+		TilesScript[] tiles = Object.FindObjectsOfType<TilesScript> ();
 		string[] letters = tiles.Select (t => "_").ToArray ();
 		screen.Append ("\nkeys:");
 		int n = 0;
-		foreach (KeyboardButtonScript key in UnityEngine.Object.FindObjectsOfType<KeyboardButtonScript> ()) {
+		foreach (KeyboardButtonScript key in Object.FindObjectsOfType<KeyboardButtonScript> ()) {
 			Vector3 p = key.transform.position;
 			int tile = Array.FindIndex (tiles, t => Math.Abs (t.transform.position.x - p.x) < 0.01f && Math.Abs (t.transform.position.y - p.y) < 0.01f);
+			string letter = key.getCharacter ();
 			if (tile >= 0) {
-				letters[tile] = key.getCharacter ();
+				letters[tile] = letter;
 			}
-			screen.Append (" " + n++ + " " + key.getCharacter () + " " + (tile >= 0 ? "tile " + (tile + 1) : OnScreen (key.transform) ? "keyboard" : "removed") + " |");
+			screen.Append (" " + n++ + " " + letter + " " + (tile >= 0 ? "tile " + (tile + 1) : OnScreen (key.transform) ? "keyboard" : "removed") + " |");
 		}
 		// The tiles in order: a wider step between two tiles is a gap between words, a lower one a new row.
 		float step = Enumerable.Range (1, Math.Max (tiles.Length - 1, 0)).Select (i => tiles[i].transform.position.x - tiles[i - 1].transform.position.x).Where (d => d > 0).DefaultIfEmpty (0).Min ();
@@ -123,7 +125,7 @@ public static class Host {
 	/// The buttons that can be tapped: active, enabled and on the screen.
 	/// </summary>
 	static tk2dUIItem[] Buttons () {
-		return UnityEngine.Object.FindObjectsOfType<tk2dUIItem> ().Where (b => b.enabled && OnScreen (b.transform)).ToArray ();
+		return Object.FindObjectsOfType<tk2dUIItem> ().Where (b => b.enabled && OnScreen (b.transform)).ToArray ();
 	}
 
 	/// <summary>

@@ -42,10 +42,8 @@ namespace Unibill {
 
 		public static void Initialise () {
 			TextAsset inventory = (TextAsset)Resources.Load ("unibillInventory");
-			foreach (string line in inventory.text.Split ('\n')) {
-				if (line.Trim () != string.Empty) {
-					items.Add (new PurchasableItem { Id = line.Trim (), name = line.Trim () });
-				}
+			foreach (string id in inventory.text.Split ('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)) {
+				items.Add (new PurchasableItem { Id = id, name = id });
 			}
 			onBillerReady (UnibillState.SUCCESS);
 		}

@@ -2,6 +2,7 @@
 // rebuilt: an object is its name, its place and its components. The life cycle is in UnityPlayer.cs.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine {
 
@@ -52,7 +53,7 @@ namespace UnityEngine {
 			List<T> found = new List<T> ();
 			foreach (GameObject go in Engine.objects) {
 				if (go.activeInHierarchy) {
-					found.AddRange (go.components.FindAll (c => c is T).ConvertAll (c => (T)c));
+					found.AddRange (go.components.OfType<T> ());
 				}
 			}
 			return found.ToArray ();

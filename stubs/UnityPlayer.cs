@@ -83,7 +83,7 @@ namespace UnityEngine {
 		public static void Load (string name) {
 			foreach (GameObject go in objects.ToArray ()) {
 				if (!go.IsKept ()) {
-					foreach (MonoBehaviour b in go.components.FindAll (c => c is MonoBehaviour)) {
+					foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour> ().ToArray ()) {
 						if (b.onEnabled) {
 							b.onEnabled = false;
 							Call (b, "OnDisable");
@@ -152,7 +152,7 @@ namespace UnityEngine {
 			if (loading || !objects.Contains (go)) {
 				return;
 			}
-			foreach (MonoBehaviour b in go.components.FindAll (c => c is MonoBehaviour)) {
+			foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour> ().ToArray ()) {
 				if (go.activeInHierarchy && !b.awoken) {
 					b.awoken = true;
 					Call (b, "Awake");
@@ -171,7 +171,7 @@ namespace UnityEngine {
 		static List<MonoBehaviour> Behaviours () {
 			List<MonoBehaviour> all = new List<MonoBehaviour> ();
 			foreach (GameObject go in objects.ToArray ()) {
-				all.AddRange (go.components.FindAll (c => c is MonoBehaviour).ConvertAll (c => (MonoBehaviour)c));
+				all.AddRange (go.components.OfType<MonoBehaviour> ());
 			}
 			return all;
 		}
