@@ -78,7 +78,7 @@ public class MainGameScript : MonoBehaviour {
 
 		Debug.Log ("MAIN GAME SCRIPT STARTED");
 		isPassed = false;
-		if (ReadDataXml.Instance.getCoinsCount () == 0 && ReadDataXml.Instance.getLevel () == 0) {
+		if (!PlayerPrefs.HasKey ("coins") && ReadDataXml.Instance.getLevel () == 0) {
 			ReadDataXml.Instance.saveCoinsCountToXml (200);
 		}
 		shopObject.SetActive (false);
@@ -98,7 +98,7 @@ public class MainGameScript : MonoBehaviour {
 
 		resetButton.enabled = false;
 
-		spaces = new int[16];
+		spaces = new int[wordLenght + 1];
 
 		createTiles ();
 
@@ -571,7 +571,7 @@ public class MainGameScript : MonoBehaviour {
 		Debug.Log ("RemoveLettersPressed");
 		if (ReadDataXml.Instance.getCoinsCount () >= costOfRemoveLetters) {
 			
-			if(!isPassed)
+			if(!isPassed && buttons.Exists(b => b.isRandomChar && !b.isDeleted && !b.isHinted))
 			{
 			ReadDataXml.Instance.saveCoinsCountToXml(ReadDataXml.Instance.getCoinsCount () - costOfRemoveLetters);
 			setCoinsLabel();

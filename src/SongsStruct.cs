@@ -7,7 +7,7 @@ public class SongsStruct {
 	public string type;
 
 	// Use this for initialization
-	void Start () {
+	public SongsStruct () {
 		answer = string.Empty;
 		secondAnswer = string.Empty;
 		type = string.Empty;

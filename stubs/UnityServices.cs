@@ -134,6 +134,10 @@ namespace UnityEngine {
 			return value;
 		}
 
+		public static bool HasKey (string key) {
+			return values.ContainsKey (key);
+		}
+
 		public static void SetInt (string key, int value) {
 			values[key] = value;
 			if (file != null) {

@@ -142,8 +142,10 @@ public class JobTests : IDisposable {
 	[Theory]
 	[InlineData ("TOM REED", "_ _ _   _ _ _ _")]
 	[InlineData ("DANCE ALL NIGHT", "_ _ _ _ _   _ _ _ / _ _ _ _ _")]
+	[InlineData ("THE NIGHTLY OWLS", "_ _ _   _ _ _ _ _ _ _ / _ _ _ _")]
 	public void TilesLeaveGapsBetweenWordsAndTakeASecondRowForThreeWords (string answer, string tiles) {
 		Assert.Equal (" " + tiles, Line (PlaySong (answer), "tiles:"));
+		Assert.DoesNotContain ("error:", output.ToString ());
 	}
 
 	[Fact]
