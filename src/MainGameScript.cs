@@ -117,8 +117,8 @@ public class MainGameScript : MonoBehaviour {
 		if (!isPlayed) {
 			isPlayed=true;
 			AudioListener.volume = 2f;
-			int currentLevel=ReadDataXml.Instance.getRandomLevel() + 1;
-			string clipName="gs0102"+currentLevel.ToString()+"q";
+			int clipNumber=ReadDataXml.Instance.getRandomLevel() + 1;
+			string clipName="gs0102"+clipNumber.ToString()+"q";
 			AudioClip clip=(AudioClip)Resources.Load(clipName);
 			AudioSource.PlayClipAtPoint(clip,Camera.main.transform.position,0.6f);
 			guitarAnim.Play ();
@@ -223,10 +223,10 @@ public class MainGameScript : MonoBehaviour {
 		}
 		int spacesCount=0;
 
-		int secondCount  = 0;
-		int secondCount1 = 0;
-		int secondCount2 = 0;
-		int secondCount3 = 0;
+		int firstWordLetters = 0;
+		int secondWordLetters = 0;
+		int thirdWordLetters = 0;
+		int fourthWordLetters = 0;
 
 		for (int i = 0; i < wordLenght; i++) {
 			if (ReadDataXml.Instance.songs[ReadDataXml.Instance.getRandomLevel()].answer [i].ToString () == (" ")) {
@@ -238,22 +238,22 @@ public class MainGameScript : MonoBehaviour {
 				spaces[i]=-1;
 				if(spacesCount==0)
 				{
-					secondCount++;
+					firstWordLetters++;
 				}
 
 				if(spacesCount==1)
 				{
-					secondCount1++;
+					secondWordLetters++;
 				}
 
 				if(spacesCount==2)
 				{
-					secondCount2++;
+					thirdWordLetters++;
 				}
 
 				if(spacesCount==3)
 				{
-					secondCount3++;
+					fourthWordLetters++;
 				}
 			}
 		}
@@ -263,7 +263,7 @@ public class MainGameScript : MonoBehaviour {
 		float xPos = 0.8f - (wordLenght + spacesCount) * cXPos / 2;
 		Debug.Log ("Xp == " + xPos.ToString());
 		if (spacesCount >= 2) {
-			xPos=1.8f-(secondCount+secondCount1+cXPos)*cXPos/2;
+			xPos=1.8f-(firstWordLetters+secondWordLetters+cXPos)*cXPos/2;
 		}
 		float yPos = -9.3f;
 
@@ -292,7 +292,7 @@ public class MainGameScript : MonoBehaviour {
 				if(counter==2)
 				{
 					yPos=-10.4f;
-					xPos=1.1f-(secondCount2+secondCount3+cXPos)*cXPos/2;
+					xPos=1.1f-(thirdWordLetters+fourthWordLetters+cXPos)*cXPos/2;
 				}
 				counter++;
 			}
@@ -342,7 +342,6 @@ public class MainGameScript : MonoBehaviour {
 		if (Input.GetButtonDown ("Fire1")) {
 			Ray  cRay = gameCam.ScreenPointToRay (Input.mousePosition);
 			RaycastHit clickedObject;
-			clickedObject = new RaycastHit ();
 
 			if (Physics.Raycast(cRay,out clickedObject))
 			{
@@ -354,7 +353,7 @@ public class MainGameScript : MonoBehaviour {
 							if(madenWordLenght<wordLenght)
 							{
 							Vector3 cPosition=cKeyButton.transform.localPosition;
-							int randNum=-1;
+							int tileIndex=-1;
 							for(int j=0;j<tiles.Count;j++)
 							{
 								TilesScript cTile=tiles[j];
@@ -363,12 +362,12 @@ public class MainGameScript : MonoBehaviour {
 									cPosition=cTile.defaultPosition;
 									cPosition.z=-6f;
 									cTile.isEmpty=false;
-									randNum=j;
+									tileIndex=j;
 									break;
 								}
 							}
 							cKeyButton.setPosition(cPosition);
-							cKeyButton.indexOfTile=randNum;
+							cKeyButton.indexOfTile=tileIndex;
 							cKeyButton.isOnTile=true;
 							madenWordLenght++;
 							resetButton.transform.localPosition=new Vector3 (resetButton.transform.localPosition.x,resetButton.transform.localPosition.y,-4f);
@@ -484,8 +483,7 @@ public class MainGameScript : MonoBehaviour {
 
 	private string getRandomCharacter()
 	{
-		char[] letters=alphabetEN.ToCharArray();
-		return letters[Random.Range(0,letters.Length)].ToString();
+		return alphabetEN[Random.Range(0,alphabetEN.Length)].ToString();
 
 	}
 
