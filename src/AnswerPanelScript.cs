@@ -32,14 +32,14 @@ public class AnswerPanelScript : MonoBehaviour {
 			// After a pass the texts move 0.25 units apart every frame until artist x goes above
 			// 0. From -2 this takes 9 frames.
 			if (artistText.transform.localPosition.x <= 0) {
-				Vector3 newPos = artistText.transform.localPosition;
-				Vector3 newPos1 = songText.transform.localPosition;
+				Vector3 artistPos = artistText.transform.localPosition;
+				Vector3 songPos = songText.transform.localPosition;
 
-				newPos.x += 0.25f;
-				newPos1.x -= 0.25f;
+				artistPos.x += 0.25f;
+				songPos.x -= 0.25f;
 
-				artistText.transform.localPosition = newPos;
-				songText.transform.localPosition = newPos1;
+				artistText.transform.localPosition = artistPos;
+				songText.transform.localPosition = songPos;
 
 			}
 		}

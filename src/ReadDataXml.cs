@@ -45,8 +45,6 @@ public class ReadDataXml : MonoBehaviour
 			doc.LoadXml(txt.text);
 
 			XmlNodeList nl = doc.GetElementsByTagName("song_data");
-
-			int i = 0;
 		
 			foreach(XmlNode node in nl)
 			{
@@ -73,8 +71,6 @@ public class ReadDataXml : MonoBehaviour
 				}
 
 				songs.Add(ps);
-			
-				i++;
 			}
 
 			Debug.Log("XML LOADED");
